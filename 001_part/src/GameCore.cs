@@ -1,0 +1,125 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using _BaseConfig;
+using _BaseData;
+using GameServer;
+
+/// <summary>
+/// gameCore对象上的脚本：登记全局对象、读入配置并登录；处理视图发来的请求，每5秒一次心跳
+/// </summary>
+public class GameCore : MonoBehaviour
+{
+	public GameObject UICamera;
+	public GameObject MainPanel;
+	public GameObject LoadingPanel;
+	public GameObject MyUnionPanel;
+
+	// 回复里的集合整个替换，服务器删掉的成员和申请人在本地也消失
+	private static readonly JsonSerializerSettings replaceSettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
+
+	void Awake ()
+	{
+		Globe.gameCore = gameObject;
+		Globe.UICamera = UICamera;
+		Globe.MainPanel = MainPanel;
+		Globe.LoadingPanel = LoadingPanel;
+		Globe.MyUnionPanel = MyUnionPanel;
+
+		// Config.json以各表的静态字段名为键，模板的子类由$type给出
+		JObject config = JObject.Parse(((TextAsset)Resources.Load("Config")).text);
+		JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+		foreach (Type table in new Type[] { typeof(BaseData), typeof(GameData) })
+		{
+			foreach (FieldInfo field in table.GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				field.SetValue(null, config[field.Name].ToObject(field.FieldType, serializer));
+			}
+		}
+
+		MainPlayer.mainPlayer = new MainPlayer();
+		Request("Login", null);
+	}
+
+	// 心跳
+	IEnumerator Start ()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(5);
+			bool activityStart = MainPlayer.mainPlayer.isUnionActivityStart;
+			int unionId = MainPlayer.mainPlayer.myUnionData.union_Id;
+			Request("Heartbeat", null);
+			Globe.MyUnionPanel.SendMessage("UnionCheckHeartbeat", SendMessageOptions.DontRequireReceiver);
+			if (!activityStart && MainPlayer.mainPlayer.isUnionActivityStart && PublicStaticFunction._unionActivityStart != null)
+			{
+				PublicStaticFunction._unionActivityStart();
+			}
+			else if (activityStart && !MainPlayer.mainPlayer.isUnionActivityStart && MainView._closeUnionActivity != null)
+			{
+				MainView._closeUnionActivity();
+			}
+			// 公会被解散
+			if (unionId != 0 && MainPlayer.mainPlayer.myUnionData.union_Id == 0)
+			{
+				Globe.MyUnionPanel.SendMessage("DissolveUnionSucceed", SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	/// <summary>
+	/// 请求服务器，用回复刷新玩家数据，再把回复消息发给公会视图
+	/// </summary>
+	void Request (string request, string reply, string arg = null)
+	{
+		MainPlayer player = MainPlayer.mainPlayer;
+		JObject args = JObject.FromObject(new {
+			arg,
+			player.charID,
+			player.unionNewNotice,
+			player.unionCheckCharId,
+			player.allowOrNotJoin,
+			player.unionManagerCharID,
+			player.changeLimitLevel,
+			httpConnectType = player.httpConnectType.ToString(),
+			buildType_id = player.currentRequestUnionBuildingData.buildType_id,
+			skillId = player.currentRequestUnionSkillPetData.buildType_id
+		});
+		JsonConvert.PopulateObject(Server.Request(request, args).ToString(), player, replaceSettings);
+		if (reply != null)
+		{
+			Globe.MyUnionPanel.SendMessage(reply);
+		}
+	}
+
+	//战斗结束，上报结果
+	void WaitForBattleResultCompleteController ()
+	{
+		MainPlayer player = MainPlayer.mainPlayer;
+		Server.Request("BattleResult", JObject.FromObject(new { player.charID, player.isBattleWinOrFail, player.deadCount, actions = player.allBattleInfo.Count }));
+	}
+
+	void OpenStarSoulStudyController () { Request("OpenStarSoulStudy", "OpenStarSoulStudySucceed"); }
+	void GetUnionRecordController () { Request("GetUnionRecord", "GetUnionRecordSucceed"); }
+	void GetUnionGoldCountController () { Request("GetUnionGoldCount", "GetUnionGoldCountSucceed"); }
+	void GetUnionGoldController () { Request("GetUnionGold", "GetUnionGoldSucceed"); }
+	void DonateMaterialController (string choice) { Request("DonateMaterial", "DonateMaterialSucceed", choice); }
+	void RequestAllUnionController () { Request("RequestAllUnion", "RequestAllUnionSucceed"); }
+	void SettingAgainstUnionController (string unionId) { Request("SettingAgainstUnion", "SettingAgainstUnionSucceed", unionId); }
+	void ChangeUnionNoticeController () { Request("ChangeUnionNotice", "ChangeUnionNoticeSucceed"); }
+	void OpenUnionDonateController () { Request("OpenUnionDonate", "OpenUnionDonateSucceed"); }
+	void EnterSkillOrPetController () { Request("EnterSkillOrPet", "EnterSkillOrPetSucceed"); }
+	void SkillPetDonateMaterialController (string material) { Request("SkillPetDonateMaterial", "SkillPetDonateMaterialSucceed", material); }
+	void ExpeditionGetCharController () { Request("ExpeditionGetChar", "ExpeditionOpenSucceed"); }
+	void BaseWarGetCharController () { Request("BaseWarGetChar", "BaseWarOpenSucceed"); }
+	void UnionBattleGetCharController () { Request("UnionBattleGetChar", "UnionBattleOpenSucceed"); }
+	void ShopOpenController () { Request("ShopOpen", "UnionShopOpenSucceed", MainPlayer.mainPlayer.shop_Type.ToString()); }
+	void ManagerJoinCheckController () { Request("ManagerJoinCheck", "ManagerJoinUnionCheckOpen"); }
+	void AllowOrNotJoinUnionController () { Request("AllowOrNotJoinUnion", "CheckJoinUnionSucceed"); }
+	void DeleteUnionMemberManagerController () { Request("DeleteUnionMemberManager", "DeleteUnionMemberSucceed"); }
+	void QuitUnionController () { Request("QuitUnion", "QuitUnionSucceed"); }
+	void UnionChangeLimitController () { Request("UnionChangeLimit", "UnionChangeLimitSucceed"); }
+}
