@@ -1604,12 +1604,12 @@ public class GetBattleResult : MonoBehaviour
     /// </summary>
     private float StarSoulAddition(int attackProperty,int defenderProperty,int starSoulId)
     {
-        // With starSoulId of 0 this returns 1, and callers add 1 to it, so the multiplier becomes
-        // 2, not 1. Any non-zero id that is not water, wood, fire or earth falls through every
-        // branch and returns 0, which leaves the multiplier at 1.
+        // Callers add 1 to the result, so returning 0 with starSoulId of 0 leaves the multiplier at
+        // 1. Any non-zero id that is not water, wood, fire or earth falls through every branch and
+        // returns 0 as well.
         if(starSoulId == 0)  //没有对应书页星魂，直接返回倍率1
         {
-            return 1;
+            return 0;
         }
         var attackStarSoulScaleTemp = 0f;
         var defenderStarSoulrScaleTemp = 0f;
