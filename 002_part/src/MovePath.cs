@@ -24,9 +24,10 @@ public    class MovePath : MonoBehaviour
     
     private IEnumerator PlayMagic()
     {
-        gameObject.SetActive(false);
+        // Hidden through its renderer: deactivating the object would stop this coroutine.
+        GetComponent<Renderer>().enabled = false;
         yield return new WaitForSeconds(3);
-        gameObject.SetActive(true);
+        GetComponent<Renderer>().enabled = true;
         currentWayPoint++;
         // Wrap to the first waypoint after the last, so the route repeats forever.
         if (currentWayPoint > wayPoints.Length - 1)
