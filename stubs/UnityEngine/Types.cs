@@ -72,7 +72,6 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time => (float)Engine.time;
 		public static float deltaTime => Engine.deltaTime;
 	}
 
