@@ -142,6 +142,12 @@ public class BattleTests : Play
 		Assert.Equal(1, expiring.physicalAttack);
 		Assert.Equal(100, expiring.physicalDef);
 		Assert.Empty(expiring.addEffect);
+
+		// A cloak undoes what it dispels: the enemy's fan cloak a buff, a self cloak a debuff.
+		PetCard fan = Card(100000000, 300, 50, 1003), cloaked = Card(100000000, 1, 45, 1106), recaster = Card(100000000, 300, 40, 1105);
+		Fight(Grid((0, fan), (1, cloaked)), battleType.searchRes, Grid((0, recaster), (1, Card(100000000, 1, 30, 1004))));
+		Assert.InRange(recaster.physicalAttack, 300, 350);
+		Assert.InRange(cloaked.physicalDef, 80, 100);
 	}
 
 	// A stunned card loses its turn; a silenced card only uses its first skill.
@@ -173,10 +179,18 @@ public class BattleTests : Play
 		Assert.Equal(new[] { 3, 5 }, records[0].defender_Pos);
 	}
 
-	// Round 31 ends a battle with no win; in an adventure it moves on to the next wave.
+	// Round 31 ends a battle with no win, unless the last action of round 30 won it; in an
+	// adventure it moves on to the next wave.
 	[Fact]
 	public void RoundThirtyOneTimesOut()
 	{
+		// 300 attack against 100 defence hits for 445, so the 30th hit kills 13000 HP.
+		List<BattleInfo> won = Fight(Grid((0, Card(100000000, 300, 40, 1001))), battleType.searchRes, Grid((0, Card(13000, 10, 50, 1001))));
+		Assert.Equal(30, won.Last().roundCount);
+		Assert.Equal(1, won.Last().win);
+		Assert.Equal(1, MainPlayer.mainPlayer.isBattleWinOrFail);
+		Assert.Equal(1, (int)Data["battleResult"]["isBattleWinOrFail"]);
+
 		List<BattleInfo> records = Fight(Grid((0, Card(100000, 1, 2, 1001))), battleType.searchRes, Grid((0, Card(100000, 1, 1, 1001))));
 		Assert.Equal(0, MainPlayer.mainPlayer.isBattleWinOrFail);
 		Assert.Equal(30, records.Last().roundCount);

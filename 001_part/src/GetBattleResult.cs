@@ -82,9 +82,10 @@ public class GetBattleResult : MonoBehaviour
 			ReduceEffectRoundCount(petCardLeft);
 			ReduceEffectRoundCount(petCardRight);
 
-			// Reaching round 31 counts as a timeout. It records no win, and in an adventure it
-			// moves on to the next wave instead of failing.
-			if(allRound == 31){
+			// Reaching round 31 with both sides standing counts as a timeout. It records no win,
+			// and in an adventure it moves on to the next wave instead of failing. A side wiped out
+			// by the last action of round 30 is left to the outcome check below.
+			if(allRound == 31 && leftCount != 0 && rightCount != 0){
 
 				if(MainPlayer.mainPlayer.currentBattleType == battleType.searchRes || MainPlayer.mainPlayer.currentBattleType == battleType.Reward || MainPlayer.mainPlayer.currentBattleType == battleType.BlunderAttack 
 					|| MainPlayer.mainPlayer.currentBattleType == battleType.SectionTest)
@@ -270,7 +271,7 @@ public class GetBattleResult : MonoBehaviour
 											                MwEffect_ContinuedEffect_Debuff deBuffTmpo = GameData.DictEffectTemplate [key.Key] as MwEffect_ContinuedEffect_Debuff;
 											                if (deBuffTmpo.CanDispel) {
 												                petCardLeft [k, m].addEffect.Remove (key.Key);
-												                AddAttribute (petCardLeft [k, m], effectTemp);
+												                AddAttribute (petCardLeft [k, m], deBuffTmpo);
 											                }
 										                }
 									                }
@@ -482,7 +483,7 @@ public class GetBattleResult : MonoBehaviour
 												                    MwEffect_ContinuedEffect_Buff buffTemplate = GameData.DictEffectTemplate [key.Key] as MwEffect_ContinuedEffect_Buff;
 												                    if (buffTemplate.CanDispel) {
 													                    petCardRight [l, m].addEffect.Remove (key.Key);
-													                    RemoveAttribute (petCardRight[l,m], effectTemplate);
+													                    RemoveAttribute (petCardRight[l,m], buffTemplate);
 												                    }
 											                    }
 										                    }
@@ -682,7 +683,7 @@ public class GetBattleResult : MonoBehaviour
 											                MwEffect_ContinuedEffect_Debuff deBuffTmpo = GameData.DictEffectTemplate [key.Key] as MwEffect_ContinuedEffect_Debuff;
 											                if (deBuffTmpo.CanDispel) {
 												                petCardRight [k, m].addEffect.Remove (key.Key);
-												                AddAttribute (petCardRight [k, m], effectTemp);
+												                AddAttribute (petCardRight [k, m], deBuffTmpo);
 											                }
 										                }
 									                }
@@ -863,7 +864,7 @@ public class GetBattleResult : MonoBehaviour
 												                    MwEffect_ContinuedEffect_Buff buffTemplate = GameData.DictEffectTemplate [key.Key] as MwEffect_ContinuedEffect_Buff;
 												                    if (buffTemplate.CanDispel) {
 													                    petCardLeft [l, m].addEffect.Remove (key.Key);
-													                    RemoveAttribute (petCardLeft [l, m], effectTemplate);
+													                    RemoveAttribute (petCardLeft [l, m], buffTemplate);
 												                    }
 											                    }
 										                    }
