@@ -28,6 +28,12 @@ public class UnionTests : Play
 		Assert.True(Get<UIButton>("mainUninonActivityManagerButton").isEnabled);
 		Assert.False(Active("mainMemberItemPanel"));
 
+		// The first row is the server's report of the last activity, as the heartbeat brings it.
+		Edit(data => data["dict_UnionActivityReport"] = JObject.Parse("{'19': {'activityId': 19, 'isWin': 0}}"));
+		Run("wait 5", "send MyUnionPanel MyUnionOpen", "wait 0.1");
+		Assert.DoesNotContain("120", Children("mainLogItemPanel"));
+		Assert.Equal("失败", Text("119/timeLabel"));
+
 		Run("click mainCloseUnionButton");
 		Assert.False(Active("MyUnionPanel"));
 	}
@@ -74,18 +80,21 @@ public class UnionTests : Play
 	[Fact]
 	public void DonatingRefreshesTheDonatePanel()
 	{
-		Open();
+		Open(data => data["myUnionMemberList"]["10001"]["union_donate"] = 80);
 		Run("click mainUnionDonation", "wait 0.1");
 		Assert.True(Active("donatePanel"));
 		Assert.Equal("450/900", Text("donateSliderBuildLabel"));
 		Assert.Equal(0.5f, Get<UISlider>("donateBuildSlider").value);
 		Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Children("donateRankItemPanel"));
+		Assert.Equal("星辰", Text("donateRankItemPanel/2/nameLabel"));
 		Run("click donatePanel/50", "wait 0.1");
 		Assert.Equal("500", Text("donateUnionBuild"));
 		Assert.Equal("170", Text("donateMyDonate"));
 		Assert.Equal("500", Text("mainUnionBuild"));
-		Assert.Equal("170", Text("110001/donateLabel"));
-		Assert.Equal("170", Text("donateRankItemPanel/2/donateLabel"));
+		Assert.Equal("130", Text("110001/donateLabel"));
+		Assert.Equal("星辰", Text("donateRankItemPanel/1/nameLabel"));
+		Assert.Equal("130", Text("donateRankItemPanel/1/donateLabel"));
+		Assert.Equal("流云", Text("donateRankItemPanel/2/nameLabel"));
 		Assert.Equal(5, Children("donateRankItemPanel").Length);
 		Assert.Equal(500, (int)Data["myUnionData"]["union_Build"]);
 	}
@@ -107,6 +116,7 @@ public class UnionTests : Play
 		Open();
 		Run("click mainGetGoldButton");
 		Assert.True(Active("getGameObj"));
+		Assert.False(Active("LoadingPanel"));
 		Assert.Equal("700", Text("myGetGoldLabel"));
 		Assert.Equal("(会长)", Text("unionJobLabel"));
 		Run("click getButton");
@@ -133,6 +143,7 @@ public class UnionTests : Play
 		Assert.Equal("800", Text("1201/expLabel"));
 		Run("click 1201/1201");
 		Assert.Equal("Lv.9", Text("1201/levelLabel"));
+		Assert.False(Active("LoadingPanel"));
 		Run("click 1201/1201");
 		Assert.Equal("已满级", Text("1201/expLabel"));
 		Assert.False(Get<UIButton>("1201/1201").isEnabled);
@@ -286,8 +297,10 @@ public class UnionTests : Play
 		Run("click mainUnionMember", "click mainUnionQuitUnionButton");
 		Assert.False(Active("MyUnionPanel"));
 		Assert.Null(Data["myUnionMemberList"]["10001"]);
+		Assert.Equal(0, (int)Data["myUnionData"]["union_Id"]);
+		Assert.Equal(0, (int)Data["unionJob"]);
 
-		Open();
+		Open(data => data["myUnionData"]["union_Id"] = 301);
 		Heartbeat(data => data["myUnionData"]["union_Id"] = 0);
 		Assert.False(Active("MyUnionPanel"));
 	}
@@ -306,21 +319,23 @@ public class UnionTests : Play
 		Assert.Null(Globe.StarSoulStudyPanel);
 	}
 
-	// J19: the shop asks the server when a refresh is due, then shows the cached panel.
+	// J19: the shop asks the server on the run's first tap, then shows the cached panel the same
+	// day; the next start of the program asks again.
 	[Fact]
-	public void UnionShopRefreshesOncePerDay()
+	public void UnionShopRefreshesOncePerRunAndDay()
 	{
-		Open();
-		Run("click mainUnionShop", "wait 0.1");
-		GameObject shop = Globe.UnionShopPanel;
-		Assert.Equal("ShopPanel(Clone)", shop.name);
-		Assert.Equal(ShopType.UnionShop, MainPlayer.mainPlayer.shop_Type);
-		Assert.Equal(DateTime.Today, DateTime.Parse((string)Data["unionShopLastRefreshTime"]).Date);
-		shop.SetActive(false);
-		Edit(data => data["unionShopLastRefreshTime"] = "stamped");
-		Run("click mainUnionShop");
-		Assert.True(shop.activeSelf);
-		Assert.Equal("stamped", (string)Data["unionShopLastRefreshTime"]);
+		for (int run = 0; run < 2; run++)
+		{
+			Open();
+			Assert.Equal(string.Empty, Run("click mainUnionShop", "wait 0.1"));
+			GameObject shop = Globe.UnionShopPanel;
+			Assert.Equal("ShopPanel(Clone)", shop.name);
+			Assert.Equal(ShopType.UnionShop, MainPlayer.mainPlayer.shop_Type);
+			shop.SetActive(false);
+			Run("click mainUnionShop", "wait 0.1");
+			Assert.Same(shop, Globe.UnionShopPanel);
+			Assert.True(shop.activeSelf);
+		}
 	}
 
 	// J20: the rules panel, the union build panel, and a defence log's counterattack.

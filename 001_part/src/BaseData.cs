@@ -13,7 +13,7 @@ namespace _BaseData
 		public static Dictionary<int,ServerListConf> dict_ServerListDate;
 		public static Dictionary<int,UnionBuildLvConf> dict_UnionBuildLvConfig;
 		public static Dictionary<int,UnionSkillConf> dict_UnionSkillConfig;
-		public static Dictionary<int,UnionActivityReportConf> dict_UnionActivityReport;
+		public static Dictionary<int,UnionActivityReportConf> dict_UnionActivityReport;//上次公会活动的战报，由服务器回传
 		public static Dictionary<int,UnionActivityTimeConf> dict_UnionActivityTimeConfig;
 		public static Dictionary<int,RuleConf> dict_RuleConfig;
 	}

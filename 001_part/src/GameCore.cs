@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -34,9 +35,11 @@ public class GameCore : MonoBehaviour
 		JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
 		foreach (Type table in new Type[] { typeof(BaseData), typeof(GameData) })
 		{
+			// 不在Config.json里的表（上次公会活动的战报）由服务器的回复填
 			foreach (FieldInfo field in table.GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
-				field.SetValue(null, config[field.Name].ToObject(field.FieldType, serializer));
+				if (config[field.Name] != null)
+					field.SetValue(null, config[field.Name].ToObject(field.FieldType, serializer));
 			}
 		}
 
@@ -71,7 +74,7 @@ public class GameCore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 请求服务器，用回复刷新玩家数据，再把回复消息发给公会视图
+	/// 请求服务器，用回复刷新玩家数据和上次公会活动的战报；回复消息在下一帧发给公会视图，像服务器的回复一样晚于请求
 	/// </summary>
 	void Request (string request, string reply, string arg = null)
 	{
@@ -88,11 +91,19 @@ public class GameCore : MonoBehaviour
 			buildType_id = player.currentRequestUnionBuildingData.buildType_id,
 			skillId = player.currentRequestUnionSkillPetData.buildType_id
 		});
-		JsonConvert.PopulateObject(Server.Request(request, args).ToString(), player, replaceSettings);
+		JObject answer = Server.Request(request, args);
+		JsonConvert.PopulateObject(answer.ToString(), player, replaceSettings);
+		BaseData.dict_UnionActivityReport = answer["dict_UnionActivityReport"].ToObject<Dictionary<int, UnionActivityReportConf>>();
 		if (reply != null)
 		{
-			Globe.MyUnionPanel.SendMessage(reply);
+			StartCoroutine(Reply(reply));
 		}
+	}
+
+	IEnumerator Reply (string reply)
+	{
+		yield return null;
+		Globe.MyUnionPanel.SendMessage(reply);
 	}
 
 	//战斗结束，上报结果

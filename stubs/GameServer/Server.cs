@@ -3,6 +3,7 @@
 // needs that, writes it back and answers with the whole data.
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -57,6 +58,12 @@ namespace GameServer
 			case "QuitUnion":
 				members.Remove(action == "QuitUnion" ? charId : (string)args["unionManagerCharID"]);
 				union["union_CurreutMember"] = members.Count;
+				// The quitter is no longer in a union.
+				if (action == "QuitUnion")
+				{
+					union["union_Id"] = 0;
+					data["unionJob"] = 0;
+				}
 				break;
 			case "UnionChangeLimit":
 				JToken member = members[(string)args["unionManagerCharID"]];
@@ -70,7 +77,8 @@ namespace GameServer
 				}
 				break;
 			case "ShopOpen":
-				data["unionShopLastRefreshTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+				// The refresh time is this run's own, so it comes in the answer and is not kept.
+				answer = new JObject { ["unionShopLastRefreshTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
 				break;
 			case "SettingAgainstUnion":
 				data["againstUnionId"] = args["arg"];
@@ -79,6 +87,8 @@ namespace GameServer
 				data["battleResult"] = args;
 				break;
 			}
+			// The donate ranking numbers the members in the list's order: highest union_donate first.
+			data["myUnionMemberList"] = new JObject(members.Properties().OrderByDescending(member => (int)member.Value["union_donate"]));
 			File.WriteAllText(DataPath, data.ToString());
 			if (answer != null)
 				data.Merge(answer);
