@@ -116,6 +116,10 @@ public static class Scene
 		Fields(view, new Dictionary<string, Type> { { "instanceObj", typeof(InitMallItemView) } });
 		view.needRMBLabel.transform.localPosition = new Vector3(-200, 150, 0);
 		view.nextVipLvLabel.transform.localPosition = new Vector3(0, 150, 0);
+		// The prefab's close button hides the mall through the UIButtonActivate wired in its inspector.
+		UIButtonActivate close = Widget<UIButton>(view.gameObject, "closeButton").gameObject.AddComponent<UIButtonActivate>();
+		close.target = view.gameObject;
+		close.state = false;
 	}
 
 	// A fresh start, as a new process has it: the game's static fields back to their defaults.

@@ -34,8 +34,9 @@ public class MallTests : Play
 		Assert.Equal(1f, Get<UISlider>("slider").value);
 
 		Start(data => { data["vip_level"] = 3; data["cost_rmb"] = 250; });
-		Run("send MallPanel MallOpen");
+		Run("send MallPanel MallOpen", "wait 1.1");
 		Assert.Equal("再充值  [8dffff]1元[-]  即可成为", Text("needRMBLabel"));
+		Assert.Equal(1f, Get<UISlider>("slider").value);
 	}
 
 	// J4: a tap pays the item's price through the SDK with the role and mall_id#serverRealNum; the
@@ -72,7 +73,8 @@ public class MallTests : Play
 	public void HidingAViewShowsTheRightFunctionBar()
 	{
 		Start();
-		Program.Find("MallPanel").SetActive(false);
+		Run("send MallPanel MallOpen", "click MallPanel/closeButton");
+		Assert.False(Active("MallPanel"));
 		Assert.True(Active("rightFunction"));
 		Program.Find("rightFunction").SetActive(false);
 		Run("click mainCloseUnionButton");

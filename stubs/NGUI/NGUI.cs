@@ -29,9 +29,16 @@ public class UISprite : MonoBehaviour
 	public string spriteName;
 }
 
+/// <summary>The value stays within 0..1.</summary>
 public class UISlider : MonoBehaviour
 {
-	public float value;
+	float mValue;
+
+	public float value
+	{
+		get => mValue;
+		set => mValue = Math.Clamp(value, 0, 1);
+	}
 }
 
 public class UIInput : MonoBehaviour
@@ -42,6 +49,15 @@ public class UIInput : MonoBehaviour
 public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
+}
+
+/// <summary>A tap sets the target active or inactive (state), as wired in the inspector.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() => target.SetActive(state);
 }
 
 /// <summary>After repositionNow is set, the next Update sorts the children by name and stacks them.</summary>
