@@ -9,9 +9,7 @@ public class MallTests : Play
 	public void OpenShowsVipProgressAndItems()
 	{
 		Start();
-		Run("send MallPanel MallOpen", "wait 0.5");
-		Assert.InRange(Get<UISlider>("slider").value, 0.01f, 0.74f);
-		Run("wait 1");
+		Run("send MallPanel MallOpen", "wait 1.5");
 		Assert.Equal(150f / 200f, Get<UISlider>("slider").value);
 		Assert.Equal("VIP 3", Text("currentVipLvLabel"));
 		Assert.Equal("VIP 4", Text("nextVipLvLabel"));

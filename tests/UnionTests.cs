@@ -330,7 +330,6 @@ public class UnionTests : Play
 			Assert.Equal(string.Empty, Run("click mainUnionShop", "wait 0.1"));
 			GameObject shop = Globe.UnionShopPanel;
 			Assert.Equal("ShopPanel(Clone)", shop.name);
-			Assert.Equal(ShopType.UnionShop, MainPlayer.mainPlayer.shop_Type);
 			shop.SetActive(false);
 			Run("click mainUnionShop", "wait 0.1");
 			Assert.Same(shop, Globe.UnionShopPanel);

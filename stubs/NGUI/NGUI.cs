@@ -9,7 +9,7 @@ using UnityEngine;
 public class UILabel : MonoBehaviour
 {
 	string mText = string.Empty;
-	public int fontSize = 20;
+	const int fontSize = 20;
 	public int width;
 
 	// The width grows with the text; colour codes such as [8dffff] and [-] take no room.
@@ -64,7 +64,7 @@ public class UIButtonActivate : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public bool repositionNow;
-	public float cellHeight = 60;
+	const float cellHeight = 60;
 
 	void Update()
 	{

@@ -109,13 +109,8 @@ namespace UnityEngine
 		{
 			if (Engine.prefabs.TryGetValue(path, out GameObject prefab))
 				return prefab;
-			foreach (string extension in new[] { ".json", ".txt" })
-			{
-				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
-				if (File.Exists(file))
-					return new TextAsset { name = path, text = File.ReadAllText(file) };
-			}
-			return null;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			return File.Exists(file) ? new TextAsset { name = path, text = File.ReadAllText(file) } : null;
 		}
 	}
 

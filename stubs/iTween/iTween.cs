@@ -35,7 +35,7 @@ public class iTween : MonoBehaviour
 	{
 		if (move)
 		{
-			Vector3 goal = args["position"] is Transform point ? point.position : (Vector3)args["position"];
+			Vector3 goal = ((Transform)args["position"]).position;
 			transform.position = Vector3.MoveTowards(transform.position, goal, Convert.ToSingle(args["speed"]) * Time.deltaTime);
 			if (transform.position == goal)
 				Finish();
