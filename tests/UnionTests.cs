@@ -29,8 +29,8 @@ public class UnionTests : Play
 		Assert.False(Active("mainMemberItemPanel"));
 
 		// The first row is the server's report of the last activity, as the heartbeat brings it.
-		Edit(data => data["dict_UnionActivityReport"] = JObject.Parse("{'19': {'activityId': 19, 'isWin': 0}}"));
-		Run("wait 5", "send MyUnionPanel MyUnionOpen", "wait 0.1");
+		Heartbeat(data => data["dict_UnionActivityReport"] = JObject.Parse("{'19': {'activityId': 19, 'isWin': 0}}"));
+		Run("send MyUnionPanel MyUnionOpen", "wait 0.1");
 		Assert.DoesNotContain("120", Children("mainLogItemPanel"));
 		Assert.Equal("失败", Text("119/timeLabel"));
 
