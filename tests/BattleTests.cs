@@ -143,11 +143,15 @@ public class BattleTests : Play
 		Assert.Equal(100, expiring.physicalDef);
 		Assert.Empty(expiring.addEffect);
 
-		// A cloak undoes what it dispels: the enemy's fan cloak a buff, a self cloak a debuff.
-		PetCard fan = Card(100000000, 300, 50, 1003), cloaked = Card(100000000, 1, 45, 1106), recaster = Card(100000000, 300, 40, 1105);
-		Fight(Grid((0, fan), (1, cloaked)), battleType.searchRes, Grid((0, recaster), (1, Card(100000000, 1, 30, 1004))));
-		Assert.InRange(recaster.physicalAttack, 300, 350);
-		Assert.InRange(cloaked.physicalDef, 80, 100);
+		// A cloak undoes what it dispels: the enemy's fan cloak a buff, a self cloak a debuff, on either side.
+		foreach (bool mirrored in new[] { false, true })
+		{
+			PetCard fan = Card(100000000, 300, 50, 1003), cloaked = Card(100000000, 1, 45, 1106), recaster = Card(100000000, 300, 40, 1105);
+			PetCard[,] cloaks = Grid((0, fan), (1, cloaked)), casters = Grid((0, recaster), (1, Card(100000000, 1, 30, 1004)));
+			Fight(mirrored ? casters : cloaks, battleType.searchRes, mirrored ? cloaks : casters);
+			Assert.InRange(recaster.physicalAttack, 300, 350);
+			Assert.InRange(cloaked.physicalDef, 80, 100);
+		}
 	}
 
 	// A stunned card loses its turn; a silenced card only uses its first skill.

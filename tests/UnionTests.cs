@@ -192,6 +192,11 @@ public class UnionTests : Play
 		Run("click 503");
 		Assert.Equal("503", (string)Data["againstUnionId"]);
 		Assert.False(Active("unionBattleSettingPanel"));
+		// A shorter list after page 2 hid slots 5 to 14 shows every union it holds.
+		Run("click acitveManagerPanel/3000", "click nextButton", "click 516");
+		Edit(data => ((JObject)data["allUnionDict"]).Properties().Skip(12).ToList().ForEach(union => union.Remove()));
+		Run("click acitveManagerPanel/3000");
+		Assert.True(Active("unionBattleSettingPanel/512"));
 		Program.Find("acitveManagerPanel/19/nameLabel").GetComponent<UILabel>().text = string.Empty;
 		Run("send MyUnionPanel SaveAcitivityMonsterSucceed");
 		Assert.Equal("远征", Text("acitveManagerPanel/19/nameLabel"));

@@ -503,13 +503,14 @@ public class MyUnionView : MonoBehaviour
 		{
 			nextButton.gameObject.SetActive(false);
 			previousButton.gameObject.SetActive(false);
-			// Fills slots in dictionary enumeration order; paging below relies on the same order
-			// by copying the key list.
+			// Fills slots in dictionary enumeration order, re-enabling any that an earlier list hid;
+			// paging below relies on the same order by copying the key list.
 			int i = 0;
 			foreach( KeyValuePair<int,UnionConf> kvp in MainPlayer.mainPlayer.allUnionDict)
 			{
 				unionBattleUnionNameList[i].text = kvp.Value.union_Name;
 				unionBttleUnionList[i].name = kvp.Value.union_Id.ToString();
+				unionBttleUnionList[i].SetActive(true);
 				i++;
 			}
 			// Hides slots past the last union, e.g. 12 unions hide slots 12 to 14.
@@ -952,10 +953,14 @@ public class MyUnionView : MonoBehaviour
 		mainUnionInviteButton.gameObject.SetActive(false);
 		mainChangeNoticeOk.gameObject.SetActive(false);
 		// Only the leader (job 1) can edit the notice; for everyone else the input's collider is
-		// turned off so it cannot be selected.
+		// turned off so it cannot be selected, and it is turned on again for a new leader.
 		if (MainPlayer.mainPlayer.unionJob != 1)
 		{
 			mainNotice.GetComponent<BoxCollider>().enabled = false;
+		}
+		else
+		{
+			mainNotice.GetComponent<BoxCollider>().enabled = true;
 		}
 
 		//基本信息
