@@ -155,7 +155,7 @@ public static class Program
 			Show(child, depth + 1);
 	}
 
-	static IEnumerable<Transform> Children(Transform transform) => Enumerable.Range(0, transform.childCount).Select(transform.GetChild);
+	internal static IEnumerable<Transform> Children(Transform transform) => Enumerable.Range(0, transform.childCount).Select(transform.GetChild);
 
 	static IEnumerable<Transform> All(Transform transform) => new[] { transform }.Concat(Children(transform).SelectMany(All));
 

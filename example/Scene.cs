@@ -179,7 +179,7 @@ public static class Scene
 
 	static void Nest(GameObject view, string panel, params string[] prefixes)
 	{
-		List<Transform> children = Enumerable.Range(0, view.transform.childCount).Select(view.transform.GetChild).ToList();
+		List<Transform> children = Program.Children(view.transform).ToList();
 		Transform holder = children.First(child => child.name == panel);
 		foreach (Transform child in children)
 		{

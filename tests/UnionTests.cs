@@ -21,9 +21,8 @@ public class UnionTests : Play
 		Assert.False(Active("mainLogItemPanel"));
 
 		Run("click mainUnionActivity", "wait 0.1");
-		string countDown = DateTime.Now.Hour < 19 ? "0100019" : DateTime.Now.Hour < 20 ? "0200020" : DateTime.Now.Hour < 21 ? "0300021" : null;
 		string[] logs = { "120", "121", "230001", "230002" };
-		Assert.Equal(countDown == null ? logs : new[] { countDown }.Concat(logs), Children("mainLogItemPanel"));
+		Assert.Equal(CountDown == null ? logs : new[] { CountDown }.Concat(logs), Children("mainLogItemPanel"));
 		Assert.Equal("胜利", Text("121/timeLabel"));
 		Assert.True(Get<UIButton>("mainUninonActivityManagerButton").isEnabled);
 		Assert.False(Active("mainMemberItemPanel"));
@@ -214,9 +213,9 @@ public class UnionTests : Play
 		{
 			Heartbeat(data => { data["isUnionActivityStart"] = true; data["unionActivityCurrentId"] = id; });
 			string row = "0" + new[] { 1000, 2000, 3000 }[id - 19] + id;
-			GameObject join = Program.Find(row + (row == CountDown ? "#2" : string.Empty) + "/button");
-			Assert.True(join.activeSelf);
-			Run("click " + row + (row == CountDown ? "#2" : string.Empty) + "/button", "wait 0.1");
+			string join = row + (row == CountDown ? "#2" : string.Empty) + "/button";
+			Assert.True(Program.Find(join).activeSelf);
+			Run("click " + join, "wait 0.1");
 			Assert.Equal(panel + "(Clone)", ((GameObject)typeof(Globe).GetField(panel).GetValue(null)).name);
 			Heartbeat(data => data["isUnionActivityStart"] = false);
 			Assert.Equal(CountDown == null ? 0 : 1, Children("mainLogItemPanel").Count(name => name.StartsWith("0")));
