@@ -45,7 +45,7 @@ public class BattleTests : Play
 
 	static PetCard[,] Strong() => Grid((1, Card(100000, 5000, 99, 1002)));
 
-	// J1: the default teams of Server.json fight one wave; every action is recorded and the result reported.
+	// The default teams of Server.json fight one wave; every action is recorded and the result reported.
 	[Fact]
 	public void SingleWaveIsWonRecordedAndReported()
 	{
@@ -62,7 +62,7 @@ public class BattleTests : Play
 		Assert.Equal(records.Count, (int)Data["battleResult"]["actions"]);
 	}
 
-	// J2: an adventure is won after the third wave, and lost as soon as the left side falls.
+	// An adventure is won after the third wave, and lost as soon as the left side falls.
 	[Fact]
 	public void AdventureRunsThreeWavesOrEndsWhenTheLeftFalls()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class MallTests : Play
 {
-	// J3: VIP labels, the amount still needed, the next label after it, the slider tween, items recommended first.
+	// VIP labels, the amount still needed, the next label after it, the slider tween, items recommended first.
 	[Fact]
 	public void OpenShowsVipProgressAndItems()
 	{
@@ -37,7 +37,7 @@ public class MallTests : Play
 		Assert.Equal(1f, Get<UISlider>("slider").value);
 	}
 
-	// J4: a tap pays the item's price through the SDK with the role and mall_id#serverRealNum; the
+	// A tap pays the item's price through the SDK with the role and mall_id#serverRealNum; the
 	// stand-in answers unpaid and nothing is granted. A second open builds no rows and no second handler.
 	[Fact]
 	public void BuyingCallsTheSdkOnceAndGrantsNothing()
@@ -52,7 +52,7 @@ public class MallTests : Play
 		Assert.Equal(3, MainPlayer.mainPlayer.vip_level);
 	}
 
-	// J5: the privilege button makes the VIP description panel once, keeps it in Globe and opens it.
+	// The privilege button makes the VIP description panel once, keeps it in Globe and opens it.
 	[Fact]
 	public void PrivilegeButtonOpensTheCachedPanel()
 	{
@@ -66,7 +66,7 @@ public class MallTests : Play
 		Assert.True(panel.activeSelf);
 	}
 
-	// J6: hiding the mall or the union view brings back the main panel's right function bar.
+	// Hiding the mall or the union view brings back the main panel's right function bar.
 	[Fact]
 	public void HidingAViewShowsTheRightFunctionBar()
 	{

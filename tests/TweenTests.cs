@@ -10,7 +10,7 @@ public class TweenTests : Play
 
 	static bool Shown => Mover.GetComponent<Renderer>().enabled;
 
-	// J21: at 0.3 units/s the mover reaches waypoint 1 (0.6 away) after 2 s, hides there for 3 s, then
+	// At 0.3 units/s the mover reaches waypoint 1 (0.6 away) after 2 s, hides there for 3 s, then
 	// heads for waypoint 2, and after the last waypoint goes round to the first again.
 	[Fact]
 	public void MoverHidesAtEachWaypointAndGoesRound()
@@ -32,7 +32,7 @@ public class TweenTests : Play
 		Assert.True(Program.Find("MovePath").activeSelf);
 	}
 
-	// J21: the gizmos draw the yellow line between the waypoints and the red curve through them.
+	// The gizmos draw the yellow line between the waypoints and the red curve through them.
 	[Fact]
 	public void GizmosDrawTheLineAndThePath()
 	{
@@ -42,7 +42,7 @@ public class TweenTests : Play
 		Assert.Contains(lines, line => line.EndsWith(red));
 	}
 
-	// J22: the GUI shows its texts and the button; the page opens only in the pass the button is pressed.
+	// The GUI shows its texts and the button; the page opens only in the pass the button is pressed.
 	[Fact]
 	public void LinkButtonOpensThePageWhenPressed()
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 public class UnionTests : Play
 {
-	// J7: info labels, notice, member rows by rank, log rows, the leader's lineup button, the countdown, tabs.
+	// Info labels, notice, member rows by rank, log rows, the leader's lineup button, the countdown, tabs.
 	[Fact]
 	public void OpenShowsTheUnion()
 	{
@@ -52,7 +52,7 @@ public class UnionTests : Play
 		Run("wait 5");
 	}
 
-	// J8: the leader taps the notice, types, presses OK; the server stores it and OK hides.
+	// The leader taps the notice, types, presses OK; the server stores it and OK hides.
 	[Fact]
 	public void LeaderEditsTheNotice()
 	{
@@ -75,7 +75,7 @@ public class UnionTests : Play
 		Assert.False(Get<UIButton>("mainUnionCheckButton").isEnabled);
 	}
 
-	// J9: the donate panel, then a donation: the server adds the points, the labels, ranking and own row refresh.
+	// The donate panel, then a donation: the server adds the points, the labels, ranking and own row refresh.
 	[Fact]
 	public void DonatingRefreshesTheDonatePanel()
 	{
@@ -98,7 +98,7 @@ public class UnionTests : Play
 		Assert.Equal(500, (int)Data["myUnionData"]["union_Build"]);
 	}
 
-	// J9: at union level 9 the build slider is full and its text hidden.
+	// At union level 9 the build slider is full and its text hidden.
 	[Fact]
 	public void TopUnionLevelFillsTheBuildSlider()
 	{
@@ -108,7 +108,7 @@ public class UnionTests : Play
 		Assert.False(Active("donateSliderBuildLabel"));
 	}
 
-	// J10: the salary figures and rank text, then a claim; the claim is disabled with nothing to take.
+	// The salary figures and rank text, then a claim; the claim is disabled with nothing to take.
 	[Fact]
 	public void SalaryIsShownAndClaimed()
 	{
@@ -129,7 +129,7 @@ public class UnionTests : Play
 		Assert.Contains("refused: getButton", Run("click getButton"));
 	}
 
-	// J11: skill rows, level 10 capped; levelling up refreshes the row up to the cap.
+	// Skill rows, level 10 capped; levelling up refreshes the row up to the cap.
 	[Fact]
 	public void ResearchCentreLevelsUpSkills()
 	{
@@ -149,7 +149,7 @@ public class UnionTests : Play
 		Assert.Equal(10, (int)Data["unionSkillAndLv"]["1201"]);
 	}
 
-	// J12: the battle record counts and one row per record id.
+	// The battle record counts and one row per record id.
 	[Fact]
 	public void BattleRecordShowsCountsAndRows()
 	{
@@ -165,7 +165,7 @@ public class UnionTests : Play
 		Assert.Equal(3, Children("recordItemPanel").Length);
 	}
 
-	// J13: the lineup rows; 1000 and 2000 open their panels, 3000 the opponent list in pages of 15;
+	// The lineup rows; 1000 and 2000 open their panels, 3000 the opponent list in pages of 15;
 	// choosing an opponent stores it and closes the list; the save reply refreshes the rows.
 	[Fact]
 	public void LineupSettingsChooseAnOpponent()
@@ -203,7 +203,7 @@ public class UnionTests : Play
 		Assert.False(Active("acitveManagerPanel"));
 	}
 
-	// J14: the heartbeat starts an activity (a join row), joining opens the panel of its type, the close
+	// The heartbeat starts an activity (a join row), joining opens the panel of its type, the close
 	// event removes the row and shows the countdown; a result row opens the result panel of its type.
 	[Fact]
 	public void ActivityStartsIsJoinedAndCloses()
@@ -225,7 +225,7 @@ public class UnionTests : Play
 		Assert.True(Globe.BaseWarBattlePanel.activeSelf);
 	}
 
-	// J14: an activity already running on open gets its join row and no countdown.
+	// An activity already running on open gets its join row and no countdown.
 	[Fact]
 	public void RunningActivityShowsOnOpen()
 	{
@@ -236,7 +236,7 @@ public class UnionTests : Play
 		Assert.Equal(5, Children("mainLogItemPanel").Length);
 	}
 
-	// J15: the heartbeat's badge, the applicants' rows; allow adds a member row, reject only removes;
+	// The heartbeat's badge, the applicants' rows; allow adds a member row, reject only removes;
 	// the badge clears when none are left.
 	[Fact]
 	public void JoinRequestsAreAllowedOrRejected()
@@ -270,7 +270,7 @@ public class UnionTests : Play
 		Assert.Empty(Children("checkMemberItemPanel"));
 	}
 
-	// J16: a lower-ranked member opens the manager popup; a rank change renames the row, a transfer
+	// A lower-ranked member opens the manager popup; a rank change renames the row, a transfer
 	// renames the player's own row too, and kick removes the row.
 	[Fact]
 	public void LeaderManagesMembers()
@@ -293,7 +293,7 @@ public class UnionTests : Play
 		Assert.Equal(2, (int)Data["unionJob"]);
 	}
 
-	// J17: quitting hides the panel, and so does the heartbeat when the union is dissolved.
+	// Quitting hides the panel, and so does the heartbeat when the union is dissolved.
 	[Fact]
 	public void QuitOrDissolutionHidesThePanel()
 	{
@@ -309,7 +309,7 @@ public class UnionTests : Play
 		Assert.False(Active("MyUnionPanel"));
 	}
 
-	// J18: from level 50 the server opens the training panel; below it MainView shows a tip.
+	// From level 50 the server opens the training panel; below it MainView shows a tip.
 	[Fact]
 	public void StarSoulTrainingNeedsLevelFifty()
 	{
@@ -323,7 +323,7 @@ public class UnionTests : Play
 		Assert.Null(Globe.StarSoulStudyPanel);
 	}
 
-	// J19: the shop asks the server on the run's first tap, then shows the cached panel the same
+	// The shop asks the server on the run's first tap, then shows the cached panel the same
 	// day; the next start of the program asks again.
 	[Fact]
 	public void UnionShopRefreshesOncePerRunAndDay()
@@ -341,7 +341,7 @@ public class UnionTests : Play
 		}
 	}
 
-	// J20: the rules panel, the union build panel, and a defence log's counterattack.
+	// The rules panel, the union build panel, and a defence log's counterattack.
 	[Fact]
 	public void RulesBuildAndCounterattack()
 	{
