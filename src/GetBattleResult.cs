@@ -197,14 +197,14 @@ public class GetBattleResult : MonoBehaviour
 	                // is searched first, then the right one.
 	                if (petCardLeft[i, j].attackNum == _attackNum) {
 		                attacker = petCardLeft [i, j];
-		                // IfCannAttack returns false when a symptom blocks normal attacks, and the
+		                // CanAttack returns false when a symptom blocks normal attacks, and the
 		                // card then loses its turn without any record.
-		                if (!IfCannAttack (attacker)) {
+		                if (!CanAttack (attacker)) {
 			                return attacker;
 		                } else {
 			                // A symptom that blocks skills forces skill index 0, so skillList must
 			                // never be empty.
-			                if (!IfCannSkill (attacker)) {
+			                if (!CanUseSkill (attacker)) {
 				                skillData = GameData.DictSkillTemplate [attacker.skillList [0]];
 			                } else {
 				                SelectSkill (attacker.skillList);
@@ -286,15 +286,15 @@ public class GetBattleResult : MonoBehaviour
 										                // the target's initial max HP; otherwise it is flat.
 										                // For example, 0.1 × 2000 + 0.5 × 100 magic = 250,
 										                // before the star-soul multiplier.
-										                float a = mwEffect.HealParam.m_BaseHeal * petCardLeft [k, m].initialMaxHp + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
+										                float heal = mwEffect.HealParam.m_BaseHeal * petCardLeft [k, m].initialMaxHp + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
 										                var starSoulTempo = 1 + StarSoulAddition (attacker.property, petCardLeft [k, m].property, attacker.starSoulId);
-										                battleinfo.hurt_HP.Add ((int)(a * starSoulTempo));
-										                petCardLeft [k, m].HP += (int)(a*starSoulTempo);
+										                battleinfo.hurt_HP.Add ((int)(heal * starSoulTempo));
+										                petCardLeft [k, m].HP += (int)(heal*starSoulTempo);
 									                } else {
-										                float a = mwEffect.HealParam.m_BaseHeal + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
+										                float heal = mwEffect.HealParam.m_BaseHeal + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
 										                var starSoulTempo = 1 + StarSoulAddition (attacker.property, petCardLeft [k, m].property, attacker.starSoulId);
-										                battleinfo.hurt_HP.Add ((int)(a*starSoulTempo));
-										                petCardLeft [k, m].HP += (int)(a*starSoulTempo);
+										                battleinfo.hurt_HP.Add ((int)(heal*starSoulTempo));
+										                petCardLeft [k, m].HP += (int)(heal*starSoulTempo);
 									                }
 								                }
 							                }
@@ -620,10 +620,10 @@ public class GetBattleResult : MonoBehaviour
                 if (petCardRight[i, j] != null) {
 	                if (petCardRight [i, j].attackNum == _attackNum) {
 		                attacker = petCardRight [i, j];
-		                if (!IfCannAttack (attacker)) {
+		                if (!CanAttack (attacker)) {
 			                return attacker;
 		                } else {
-			                if (!IfCannSkill (attacker)) {
+			                if (!CanUseSkill (attacker)) {
 				                skillData = GameData.DictSkillTemplate [attacker.skillList [0]];
 			                } else {
 				                SelectSkill (attacker.skillList);
@@ -694,15 +694,15 @@ public class GetBattleResult : MonoBehaviour
 								                } else if (effectTemp is MwEffectHeal) {
 									                mwEffect = effectTemp as MwEffectHeal;
 									                if (mwEffect.HealParam.m_AtrtId == 4) {
-										                float a = mwEffect.HealParam.m_BaseHeal * petCardRight [k, m].initialMaxHp + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
+										                float heal = mwEffect.HealParam.m_BaseHeal * petCardRight [k, m].initialMaxHp + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
 										                var starSoulTempo = 1 + StarSoulAddition (attacker.property, petCardRight [k, m].property, attacker.starSoulId);
-										                battleinfo.hurt_HP.Add ((int)(a * starSoulTempo));
-										                petCardRight [k, m].HP += (int)(a * starSoulTempo);
+										                battleinfo.hurt_HP.Add ((int)(heal * starSoulTempo));
+										                petCardRight [k, m].HP += (int)(heal * starSoulTempo);
 									                } else {
-										                float a = mwEffect.HealParam.m_BaseHeal + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
+										                float heal = mwEffect.HealParam.m_BaseHeal + mwEffect.HealParam.m_MagicAttackRevise * attacker.magicAttack;
 										                var starSoulTempo = 1 + StarSoulAddition (attacker.property, petCardRight [k, m].property, attacker.starSoulId);
-										                battleinfo.hurt_HP.Add ((int)(a * starSoulTempo));
-										                petCardRight [k, m].HP += (int)(a * starSoulTempo);
+										                battleinfo.hurt_HP.Add ((int)(heal * starSoulTempo));
+										                petCardRight [k, m].HP += (int)(heal * starSoulTempo);
 									                }
 								                }
 							                }
@@ -1236,10 +1236,8 @@ public class GetBattleResult : MonoBehaviour
 	{       
 		if (_effectTemp is MwEffect_ContinuedEffect_Buff) {
 			MwEffect_ContinuedEffect_Buff tempEffectBuff = _effectTemp as MwEffect_ContinuedEffect_Buff;       
-			// This loop reads the effect_Buff field rather than _effectTemp, so it uses whichever
-			// buff was last assigned to that field.
-			for (int i = 0; i < effect_Buff.AttrChangeList.Count; i++) {
-				AttrKeyValue tempAtt = effect_Buff.AttrChangeList [i];
+			for (int i = 0; i < tempEffectBuff.AttrChangeList.Count; i++) {
+				AttrKeyValue tempAtt = tempEffectBuff.AttrChangeList [i];
 				switch (tempAtt.AtrrId) {
 				case 3:
 					_petTemp.maxHP += (int)tempAtt.AtrrValue;
@@ -1463,13 +1461,12 @@ public class GetBattleResult : MonoBehaviour
 	/// 判断行动力，当行动力不能攻击
 	/// </summary>
 	/// <param name="_petTemp">皮卡</param>
-	private bool IfCannAttack(PetCard _petTemp) 
+	private bool CanAttack(PetCard _petTemp) 
 	{
 		foreach (KeyValuePair<int, float> key in _petTemp.addEffect) {
 			if (GameData.DictEffectTemplate [key.Key] is MwEffect_ContinuedEffect_Symptom) {
 				MwEffect_ContinuedEffect_Symptom symTemp = GameData.DictEffectTemplate [key.Key] as MwEffect_ContinuedEffect_Symptom;
-				// This returns false when a symptom blocks normal attacks, and true otherwise. The
-				// name reads the other way round.
+				// This returns false when a symptom blocks normal attacks, and true otherwise.
 				if (symTemp.m_NormalAttact) {
 					return false;
 				}
@@ -1482,7 +1479,7 @@ public class GetBattleResult : MonoBehaviour
 	/// 判断技能力，当技能力不能攻击
 	/// </summary>
 	/// <param name="_petTemp">皮卡</param>
-	private bool IfCannSkill(PetCard _petTemp) 
+	private bool CanUseSkill(PetCard _petTemp) 
 	{
 		foreach (KeyValuePair<int, float> key in _petTemp.addEffect) {
 			if (GameData.DictEffectTemplate [key.Key] is MwEffect_ContinuedEffect_Symptom) {
