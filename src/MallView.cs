@@ -69,7 +69,7 @@ public class MallView : MonoBehaviour {
 			nextVipLvLabel.transform.localPosition = new Vector3(needRMBLabel.transform.localPosition.x + needRMBLabel.width + 13, nextVipLvLabel.transform.localPosition.y, 0);
 			
 			// slider显示动画
-			iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", (float)MainPlayer.mainPlayer.cost_rmb / (float)BaseData.dict_vipPrivilegeConfig[MainPlayer.mainPlayer.vip_level + 1].need_rmb, "time", 1, "onUpdate", "UpdateValueDisplay"));
+			iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", (float)MainPlayer.mainPlayer.cost_rmb / BaseData.dict_vipPrivilegeConfig[MainPlayer.mainPlayer.vip_level + 1].need_rmb, "time", 1, "onUpdate", "UpdateValueDisplay"));
 		}
 		
 		// Items are built only once. Reopening the mall reuses the existing children and does not
@@ -86,7 +86,7 @@ public class MallView : MonoBehaviour {
 				
 				
 				itemObj.GetComponent<InitMallItemView> ().InitView (item.Value);
-				if ((item.Value.isrecommend) == 1) {
+				if (item.Value.isrecommend == 1) {
 					itemObj.name = "0" + item.Key.ToString();
 				}	else {
 					// Non-recommended items get the prefix 1 - isrecommend, so with isrecommend 0
@@ -122,7 +122,7 @@ public class MallView : MonoBehaviour {
 		MallConf item = BaseData.dict_MallConfig[_productId];
 		// The extra-info field is the mall_id, then "#", then the real number of the server saved
 		// under "servernum". It throws if that pref is empty or not a number.
-		UCGameSdk.pay(true, item.need_rmb, 0, MainPlayer.mainPlayer.charID.ToString(), MainPlayer.mainPlayer.charName, MainPlayer.mainPlayer.charLevle.ToString(), (item.mall_id) + "#" + BaseData.dict_ServerListDate[int.Parse (PlayerPrefs.GetString ("servernum", string.Empty))].serverRealNum.ToString(), 
+		UCGameSdk.pay(true, item.need_rmb, 0, MainPlayer.mainPlayer.charID.ToString(), MainPlayer.mainPlayer.charName, MainPlayer.mainPlayer.charLevle.ToString(), item.mall_id + "#" + BaseData.dict_ServerListDate[int.Parse (PlayerPrefs.GetString ("servernum", string.Empty))].serverRealNum.ToString(), 
 		               string.Empty);
 	}
 	

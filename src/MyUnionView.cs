@@ -186,8 +186,7 @@ public class MyUnionView : MonoBehaviour
 		
 		UIEventListener.Get(getButton.gameObject).onClick += GetMyGoldEveryDay;
 		UIEventListener.Get(mainUninonActivityRecordButton.gameObject).onClick += MainUninonActivityRecordButtonClick;
-		// The shown code subscribes to _unionActivityStart and _closeUnionActivity here but never
-		// unsubscribes them.
+		// _unionActivityStart and _closeUnionActivity are subscribed here and never unsubscribed.
 		MainView._closeUnionActivity += UnionActivityClose;
 	}
 	
@@ -378,7 +377,7 @@ public class MyUnionView : MonoBehaviour
 			// Config key is "341001" followed by the union level as text; for level 3 that is
 			// int.Parse("3410013") = 3410013. Build 450 against a need of 900 gives a slider value
 			// of 0.5.
-			donateBuildSlider.value = (float)MainPlayer.mainPlayer.myUnionData.union_Build/(float)(BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp);//建设度
+			donateBuildSlider.value = (float)MainPlayer.mainPlayer.myUnionData.union_Build/BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp;//建设度
 			donateSliderBuildLabel.text = MainPlayer.mainPlayer.myUnionData.union_Build.ToString() + "/" + BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp;
 		}
 		
@@ -717,7 +716,7 @@ public class MyUnionView : MonoBehaviour
 		}
 		else
 		{
-			donateBuildSlider.value = (float)MainPlayer.mainPlayer.myUnionData.union_Build/(float)(BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp);//建设度
+			donateBuildSlider.value = (float)MainPlayer.mainPlayer.myUnionData.union_Build/BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp;//建设度
 			donateSliderBuildLabel.text = MainPlayer.mainPlayer.myUnionData.union_Build.ToString() + "/" + BaseData.dict_UnionBuildLvConfig[int.Parse("341001" + MainPlayer.mainPlayer.myUnionData.union_Lv)].buildNeedExp;
 		}
 		donatePanel.SetActive(true);
@@ -1044,7 +1043,7 @@ public class MyUnionView : MonoBehaviour
 		foreach (DefendLogInfo info in MainPlayer.mainPlayer.unionDiggingDefenderLog)
 		{
 			// One row per attacker; repeated defence logs from the same attacker are skipped.
-			if (!(unionLogItemDict.ContainsKey("2" + info.attack_char)))
+			if (!unionLogItemDict.ContainsKey("2" + info.attack_char))
 			{
 				GameObject obj = (GameObject)Instantiate(mainInstanceLogObj);
 				obj.transform.parent = mainLogItemPanel.transform;
@@ -1061,7 +1060,7 @@ public class MyUnionView : MonoBehaviour
 		}
 		// Adds the running-activity row only if it is not already present, so reopening the view
 		// does not duplicate it.
-		if (MainPlayer.mainPlayer.isUnionActivityStart && !(unionLogItemDict.ContainsKey("0" + BaseData.dict_UnionActivityTimeConfig[MainPlayer.mainPlayer.unionActivityCurrentId].activityType + BaseData.dict_UnionActivityTimeConfig[MainPlayer.mainPlayer.unionActivityCurrentId].activityId)))
+		if (MainPlayer.mainPlayer.isUnionActivityStart && !unionLogItemDict.ContainsKey("0" + BaseData.dict_UnionActivityTimeConfig[MainPlayer.mainPlayer.unionActivityCurrentId].activityType + BaseData.dict_UnionActivityTimeConfig[MainPlayer.mainPlayer.unionActivityCurrentId].activityId))
 		{
 			UnionActivityStart();
 		}
